@@ -158,8 +158,8 @@ public class Car : MonoBehaviour {
 
     public void MoveToClosestLane() {
 		// The lane is shifted one step back before the switch state steps it forward again, so the
-		// car drives toward the rounded lane. A car already on a lane centre goes left and ends
-		// one lane to its left.
+		// car drives toward the rounded lane. A car already on a lane centre goes left and stays
+		// on its lane.
 		currLane = Mathf.RoundToInt(Mathf.Clamp(rigidbody.position.x, GameConstants.LaneMin, GameConstants.LaneMax));
 		if (currLane > rigidbody.position.x) {
 			currLane--;

@@ -22,8 +22,9 @@ public static class GameConstants {
 
 	private static string apiAppName = "laneracer";
 	private static string apiAppBrand = "gamebrand";
-	private static ApiEnvironment apiEnv = ApiEnvironment.Prod;
-	private static string localBaseHost = "192.168.14.87:8419";
+	// Settings: LANERACER_API_ENV names the environment and LANERACER_LOCAL_HOST the Local host.
+	private static ApiEnvironment apiEnv = (ApiEnvironment)System.Enum.Parse(typeof(ApiEnvironment), System.Environment.GetEnvironmentVariable("LANERACER_API_ENV") ?? "Prod");
+	private static string localBaseHost = System.Environment.GetEnvironmentVariable("LANERACER_LOCAL_HOST") ?? "192.168.14.87:8419";
 
 	public static string ApiBaseHost {
 		get {

@@ -79,7 +79,7 @@ public static class PushNotifier
                 foreach (string key in ((JSONClass)json).Keys)
                 {
                     // Keys must be integer strings, otherwise Convert.ToInt32 throws.
-                    pushNotifications.Add(System.Convert.ToInt32(key), json[key].ToString());
+                    pushNotifications.Add(System.Convert.ToInt32(key), json[key]);
                 }
 
                 PlayerPrefs.SetString("PushNotificationsJSON", json.ToString());
@@ -102,7 +102,7 @@ public static class PushNotifier
 
                 foreach (string key in ((JSONClass)json).Keys)
                 {
-                    pushNotifications.Add(System.Convert.ToInt32(key), json[key].ToString());
+                    pushNotifications.Add(System.Convert.ToInt32(key), json[key]);
                 }
             }
         }

@@ -128,7 +128,7 @@ namespace CarStates {
 				// held and the edge has not been reached. The edge check multiplies by direction,
 				// so at the left side it compares the negated lane with LaneMax.
 				if (player == null 
-				    || player.switchLaneInput == SwitchLaneDirection.Stop 
+				    || player.switchLaneInput != laneDirection 
 				    || (int)direction * car.currLane >= GameConstants.LaneMax) {
 
 					// Stop
