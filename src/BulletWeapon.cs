@@ -16,7 +16,7 @@ public class BulletWeapon : Weapon
     /// <summary>
     /// Spawn point of the bullet, ahead of the car
     /// </summary>
-    public Vector3 shotPosition = new Vector3(0.0f, 0.5f, 1.5f);
+    public Vector3 shotPosition = new Vector3(0.0f, 0.0f, 1.5f);
 
     /// <summary>
     /// Speed added to the car's forward speed

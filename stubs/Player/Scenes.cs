@@ -208,16 +208,16 @@ public static class Scenes
         gm.groundPrefabs = new GameObject[] { Engine.MakePrefab(ground) };
     }
 
-    /// <summary>The traffic and the power-up that the tutorial's steps point at.</summary>
+    /// <summary>Parked traffic and a power-up where the tutorial's steps point: pass, jump, shoot, pick up.</summary>
     static void TutorialSpawns()
     {
-        float[] lanes = { 0, 1, 1, 0, -1, 1 };
-        float[] zs = { 45, 90, 150, 160, 160, 175 };
+        float[] lanes = { 0, 1, 1, 0 };
+        float[] zs = { 45, 58, 100, 105 };
         for (int i = 0; i < lanes.Length; i++)
         {
             Traffic(false).transform.position = new Vector3(lanes[i], 0, zs[i]);
         }
-        PowerUp<StarModePowerUp>("StarModePowerUp").transform.position = new Vector3(0, 0, 230);
+        PowerUp<StarModePowerUp>("StarModePowerUp").transform.position = new Vector3(0, 0, 150);
     }
 
     #endregion
@@ -252,20 +252,24 @@ public static class Scenes
         return Engine.MakePrefab(go);
     }
 
-    /// <summary>A traffic car; spawned ones change lanes now and then.</summary>
-    static GameObject Traffic(bool random)
+    /// <summary>A traffic car: spawned ones drive and change lanes now and then, the others are parked.</summary>
+    static GameObject Traffic(bool spawned)
     {
         GameObject go = Tagged("Traffic", "Obstacle");
         Car car = go.AddComponent<Car>();
-        car.topSpeed = 8;
-        car.initSpeed = 8;
-        if (random)
+        if (spawned)
         {
+            car.topSpeed = 8;
+            car.initSpeed = 8;
             go.AddComponent<RandomCarController>();
+        }
+        else
+        {
+            car.topSpeed = 0;
         }
         go.AddComponent<ObstacleCleanup>();
         Body(go, false);
-        Box(go, 0.8f, 0.8f, 1.6f, false);
+        Box(go, 0.8f, 0.6f, 1.6f, false);
         go.AddComponent<Renderer>();
         return go;
     }
@@ -334,7 +338,7 @@ public static class Scenes
         detail.carName = carName;
         detail.carPrefabName = prefabName;
         Body(go, false);
-        Box(go, 0.8f, 0.8f, 1.6f, false).enabled = false;
+        Box(go, 0.8f, 0.6f, 1.6f, false).enabled = false;
         Make("Body", go, 0).AddComponent<Renderer>().material.shader = new Shader();
         Make("Shadow", go, 0).AddComponent<Renderer>();
         return go;

@@ -42,6 +42,12 @@ public static class Harness
         PlayerPrefs.DeleteAll();
         typeof(PlayerProfile).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Time.timeScale = 1;
+        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Jump", 0);
+        Input.SetAxis("Fire3", 0);
+        Input.Release();
+        GameVariables.selectedGarageIndex = 0;
+        GameVariables.selectedCarPrefabName = null;
         Engine.Errors.Clear();
         Application.LoadLevel("Setup");
         Engine.Run(0.1f);
