@@ -174,7 +174,9 @@ public static class Scenes
 
         gc.hudPrefab = Hud();
         GameObject pause = Make("Pause");
-        Style(pause.AddComponent<PauseGUIController>().closeButtonStyle, "close", 100, 100);
+        PauseGUIController pauseGUI = pause.AddComponent<PauseGUIController>();
+        Style(pauseGUI.closeButtonStyle, "close", 100, 100);
+        Style(pauseGUI.titleStyle, "", 400, 100);
         gc.pausePrefab = Engine.MakePrefab(pause);
         gc.settingsPrefab = Engine.MakePrefab(Settings(null));
         gc.firstHowToPrefab = HowTo();
