@@ -117,6 +117,11 @@ public static class Program
             {
                 Console.WriteLine("  text: " + text.text);
             }
+            GUITexture picture = go.GetComponent<GUITexture>();
+            if (picture != null && picture.enabled && go.activeInHierarchy)
+            {
+                Console.WriteLine("  picture: " + picture.texture.name);
+            }
         }
     }
 

@@ -106,6 +106,7 @@ public static class Scenes
         GameObject howto = Make("HowTo");
         HowToGUIController controller = howto.AddComponent<HowToGUIController>();
         controller.howToTexture = howto.AddComponent<GUITexture>();
+        controller.howToTexture.texture = Texture("how to play");
         Style(controller.closeButtonStyle, "close", 100, 100);
         return Engine.MakePrefab(howto);
     }
@@ -203,7 +204,9 @@ public static class Scenes
             Engine.MakePrefab(PowerUp<MagnetPowerUp>("MagnetPowerUp")),
             Engine.MakePrefab(PowerUp<InvisiblePowerUp>("InvisiblePowerUp"))
         };
-        om.checkPointPrefab = Engine.MakePrefab(Make("Checkpoint"));
+        GameObject checkpoint = Make("Checkpoint");
+        checkpoint.AddComponent<ObstacleCleanup>();
+        om.checkPointPrefab = Engine.MakePrefab(checkpoint);
         GameObject ground = Make("Ground");
         ground.AddComponent<Ground>().groundLength = 20;
         ground.AddComponent<Renderer>();
@@ -280,6 +283,7 @@ public static class Scenes
     {
         GameObject go = Tagged("Coin", "Coin");
         go.layer = CoinLayer;
+        go.AddComponent<ObstacleCleanup>();
         Box(go, 0.5f, 0.5f, 0.5f, true);
         go.AddComponent<Renderer>();
         Make("ShadowQuad", go, 0).AddComponent<Renderer>();
@@ -290,6 +294,7 @@ public static class Scenes
     {
         GameObject go = Make(name);
         go.AddComponent<T>();
+        go.AddComponent<ObstacleCleanup>();
         Box(go, 0.8f, 0.8f, 0.8f, true);
         go.AddComponent<Renderer>();
         return go;

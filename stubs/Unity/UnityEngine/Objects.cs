@@ -202,7 +202,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
         public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
         public Collider collider { get { return gameObject.collider; } }
         public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
