@@ -1,6 +1,6 @@
 // Stand-in for the SimpleJSON library: JSON text read into nodes that index, convert and write
 // back, with System.Text.Json doing the reading and writing. A node wraps a JsonNode (null while
-// missing) with its parent and key or index, so setting a value under a missing key creates it.
+// missing) with its parent and key, so setting a value under a missing key creates it.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Encodings.Web;
@@ -16,7 +16,7 @@ namespace SimpleJSON
         {
             try
             {
-                return JSONNode.Wrap(JsonNode.Parse(text), null, null, -1);
+                return JSONNode.Wrap(JsonNode.Parse(text), null, null);
             }
             catch (JsonException)
             {
@@ -31,15 +31,13 @@ namespace SimpleJSON
         internal JsonNode node;
         private JSONNode parent;
         private string key;
-        private int index;
 
-        internal static JSONNode Wrap(JsonNode node, JSONNode parent, string key, int index)
+        internal static JSONNode Wrap(JsonNode node, JSONNode parent, string key)
         {
             JSONNode wrapper = node is JsonObject ? new JSONClass() : new JSONNode();
             wrapper.node = node;
             wrapper.parent = parent;
             wrapper.key = key;
-            wrapper.index = index;
             return wrapper;
         }
 
@@ -48,11 +46,7 @@ namespace SimpleJSON
             get
             {
                 JsonObject obj = node as JsonObject;
-                return Wrap(obj == null ? null : obj[aKey], this, aKey, -1);
-            }
-            set
-            {
-                ((JsonObject)Ensure(new JsonObject()))[aKey] = Detach(value);
+                return Wrap(obj == null ? null : obj[aKey], this, aKey);
             }
         }
 
@@ -62,19 +56,7 @@ namespace SimpleJSON
             {
                 JsonArray array = node as JsonArray;
                 bool inside = array != null && aIndex >= 0 && aIndex < array.Count;
-                return Wrap(inside ? array[aIndex] : null, this, null, aIndex);
-            }
-            set
-            {
-                JsonArray array = (JsonArray)Ensure(new JsonArray());
-                if (aIndex >= 0 && aIndex < array.Count)
-                {
-                    array[aIndex] = Detach(value);
-                }
-                else
-                {
-                    array.Add(Detach(value));
-                }
+                return Wrap(inside ? array[aIndex] : null, this, null);
             }
         }
 
@@ -109,7 +91,6 @@ namespace SimpleJSON
                 bool result;
                 return bool.TryParse(Value, out result) && result;
             }
-            set { Set(JsonValue.Create(value)); }
         }
 
         public static implicit operator string(JSONNode n)
@@ -153,18 +134,6 @@ namespace SimpleJSON
             {
                 ((JsonObject)parent.Ensure(new JsonObject()))[key] = value;
             }
-            else if (parent != null)
-            {
-                JsonArray array = (JsonArray)parent.Ensure(new JsonArray());
-                if (index >= 0 && index < array.Count)
-                {
-                    array[index] = value;
-                }
-                else
-                {
-                    array.Add(value);
-                }
-            }
 
             node = value;
         }
@@ -178,17 +147,6 @@ namespace SimpleJSON
             }
 
             return node;
-        }
-
-        // A node can sit in one tree only, so one already placed is copied.
-        private static JsonNode Detach(JSONNode value)
-        {
-            if (value == null || value.node == null)
-            {
-                return null;
-            }
-
-            return value.node.Parent == null ? value.node : value.node.DeepClone();
         }
     }
 
