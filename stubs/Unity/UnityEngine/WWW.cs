@@ -22,7 +22,6 @@ namespace UnityEngine
 
         public string error { get; private set; }
         public string text { get; private set; }
-        public bool isDone { get { return task.IsCompleted; } }
 
         /// <summary>POSTs the form to the url at once.</summary>
         public WWW(string url, WWWForm form)
