@@ -8,9 +8,13 @@ using SimpleJSON;
 /// </summary>
 public class StormApi : MonoBehaviour
 {
+    // The single client, kept across levels
     static StormApi instance;
 
+    // True once a login has succeeded
     private bool hasLoggedIn;
+
+    #region public
 
     /// <summary>
     /// Raised after a successful login, once the constants are loaded
@@ -41,7 +45,8 @@ public class StormApi : MonoBehaviour
     public bool HasLoggedIn { get { return hasLoggedIn; } }
 
     /// <summary>
-    /// Logs in; loads LoginFail on failure, Warning when the answer carries a mandatory notice
+    /// Logs in; loads LoginFail on failure, Warning when the answer carries a mandatory notice,
+    /// and MainMenu when a login retried from LoginFail succeeds
     /// </summary>
     public void PerformLogin()
     {
@@ -59,11 +64,21 @@ public class StormApi : MonoBehaviour
         new WWW(Url("/events"), form);
     }
 
+    #endregion
+
+    #region private
+
+    /// <summary>
+    /// The full address of an API path on the configured host
+    /// </summary>
     private static string Url(string path)
     {
         return "http://" + GameConstants.ApiBaseHost + path;
     }
 
+    /// <summary>
+    /// Posts the login form and handles the answer
+    /// </summary>
     private IEnumerator LoginCoroutine()
     {
         WWWForm form = new WWWForm();
@@ -91,6 +106,11 @@ public class StormApi : MonoBehaviour
         else
         {
             PlayerPrefs.DeleteKey("mandatoryNoticeJSON");
+            // A launch loads MainMenu itself; a RETRY from LoginFail leaves it here.
+            if (Application.loadedLevelName == "LoginFail")
+            {
+                Application.LoadLevel("MainMenu");
+            }
         }
 
         if (OnLoginSuccess != null)
@@ -98,4 +118,6 @@ public class StormApi : MonoBehaviour
             OnLoginSuccess();
         }
     }
+
+    #endregion
 }

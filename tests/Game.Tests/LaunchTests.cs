@@ -6,6 +6,7 @@ public class LaunchTests
     [Fact]
     public void LaunchLogsInAndOpensTheMainMenu()
     {
+        CrossPlatformManager.Instance.SetApplicationIconBadgeNumber(3);
         Harness.Launch("{\"constants\": {\"preloaderDuration\": 7}}");
 
         Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -17,13 +18,14 @@ public class LaunchTests
     }
 
     [Fact]
-    public void FailedLoginShowsConnectionErrorWithRetryAndStart()
+    public void FailedLoginShowsConnectionErrorUntilRetrySucceeds()
     {
         Harness.Server.Stop();
         try
         {
             Harness.Launch();
             Assert.Equal("LoginFail", Application.loadedLevelName);
+            Harness.Click("RETRY");
             Assert.True(Harness.Shows("label: Connection Error"));
         }
         finally
@@ -32,7 +34,10 @@ public class LaunchTests
         }
 
         Harness.Click("RETRY");
-        Assert.True(StormApi.Instance.HasLoggedIn);
+        Assert.True(Harness.Shows("button: PLAY"));
+
+        Application.LoadLevel("LoginFail");
+        Engine.Run(0.1f);
         Harness.Click("START");
         Assert.Equal("Garage", Application.loadedLevelName);
     }
