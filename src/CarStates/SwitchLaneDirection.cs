@@ -1,11 +1,10 @@
 namespace CarStates {
 	/// <summary>
-	/// Lane switch input of the player: none, a direction, or stop at the next lane.
+	/// Lane switch input of the player: none or a direction.
 	/// </summary>
 	public enum SwitchLaneDirection {
 		None,
 		Left,
-		Right,
-		Stop
+		Right
 	}
 }

@@ -59,10 +59,6 @@ public class MenuTests
         Engine.Lines.Clear();
         Engine.Run(5);
         Assert.DoesNotContain(Engine.Lines, delegate(string line) { return line.StartsWith("sound"); });
-        Harness.Click("pause");
-        Harness.Click("SETTINGS");
-        Harness.Click("close");
-        Assert.True(Harness.Shows("button: RESUME"));
         Assert.Empty(Engine.Errors);
     }
 

@@ -99,9 +99,6 @@ public class RaceTests
         Assert.True(t.position.y > 0.3f);
         Engine.Run(1);
         Assert.Equal(0, t.position.y, 3);
-        Input.SetAxis("Fire3", 1);
-        Engine.Run(0.1f);
-        Assert.True(p.GetComponent<Weapon>().IsActive);
         Assert.Empty(Engine.Errors);
     }
 

@@ -9,9 +9,7 @@ namespace TouchScript.Gestures
     {
         public enum GestureState
         {
-            Possible,
-            Recognized,
-            Failed
+            Recognized
         }
 
         public event EventHandler<TouchScript.Events.GestureStateChangeEventArgs> StateChanged;

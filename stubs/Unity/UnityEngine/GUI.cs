@@ -63,7 +63,6 @@ namespace UnityEngine
 
     public enum EventType
     {
-        Layout,
         Repaint
     }
 

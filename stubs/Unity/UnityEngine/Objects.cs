@@ -53,8 +53,6 @@ namespace UnityEngine
         internal bool kept;
         internal bool active = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;

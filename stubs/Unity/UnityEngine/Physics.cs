@@ -90,8 +90,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public static class Physics

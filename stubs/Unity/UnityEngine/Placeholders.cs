@@ -51,17 +51,13 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
             Engine.Print("sound " + clip.name + (loop ? " (looping)" : ""));
         }
 
         public void Stop()
         {
-            isPlaying = false;
             Engine.Print("sound " + clip.name + " stopped");
         }
 
