@@ -22,16 +22,34 @@ public class Bomb : MonoBehaviour
     /// </summary>
     public float bombLifeTime;
 
+    /// <summary>
+    /// Set when the game quits, so no effects spawn while it closes
+    /// </summary>
+    static bool quitting;
+
     #region Unity lifecycle functions
+
+    /// <summary>
+    /// Things to run when the game quits
+    /// </summary>
+    void OnApplicationQuit()
+    {
+        quitting = true;
+    }
 
     /// <summary>
     /// Things to run when destroyed
     /// </summary>
     void OnDestroy()
     {
+        // OnDestroy also runs when the scene unloads or the game quits: no effects then.
+        if (Application.isLoadingLevel || quitting)
+        {
+            return;
+        }
+
         // Spawns bomb particles
         SoundFXManager.Instance.Play("BombExplosion");
-        // OnDestroy also runs when the scene unloads, so these effects spawn then as well.
         Instantiate(bombParticlesPrefab, transform.position, transform.rotation);
         GameObject go = Instantiate(bombExplosionPrefab, transform.position, transform.rotation) as GameObject;
         // The explosion prefab must carry DestroyByTime, which receives the weapon-derived

@@ -42,6 +42,7 @@ public class HUDGUIController : MonoBehaviour {
 	string speedString;
 	string hiscoreString;
 	string bannerMsg;
+	Holoville.HOTween.Sequence bannerSeq;
 
 	float sw;
 	float sh;
@@ -228,9 +229,13 @@ public class HUDGUIController : MonoBehaviour {
 	public void ShowBannerMessage(string msg) {
 		bannerMsg = msg;
 		checkpointMsgX = -sw;
+		if (bannerSeq != null) {
+			bannerSeq.Kill();
+		}
 		var seq = new Holoville.HOTween.Sequence();
+		bannerSeq = seq;
 		// Slides in from off-screen left to the centre, then out past the right edge. A new call
-		// resets the position and starts a second sequence without stopping the first.
+		// stops the last message's slide and starts again from the left.
 		seq.Append(Holoville.HOTween.HOTween.To(this, checkpointMsgDuration/2f, new Holoville.HOTween.TweenParms().Prop("checkpointMsgX", sw/2f, false).Ease(Holoville.HOTween.EaseType.EaseOutQuint)));
 		seq.Append(Holoville.HOTween.HOTween.To(this, checkpointMsgDuration/2f, new Holoville.HOTween.TweenParms().Prop("checkpointMsgX", sw*2f, false).Ease(Holoville.HOTween.EaseType.EaseInQuint)));
 		seq.Play();

@@ -481,11 +481,11 @@ public class PlayerCarController : MonoBehaviour
             // Display debug time
             gc.debugText.text = "STARMODE " + starModeTime;
 
-            // Set to max speed if not nitroing
+            // Set to max speed times the multiplier if not nitroing
             if (nitroTime <= 0.0f)
             {
-                // While nitro is active, its speed wins over star mode's top speed.
-                car.currSpeed = car.topSpeed;
+                // While nitro is active, its speed wins over star mode's boosted speed.
+                car.currSpeed = car.topSpeed * speedMultiplier;
             }
             
             // Enable car invincibility

@@ -106,7 +106,7 @@ public class WeaponTests
         Place(om.obstaclePrefabs[0], 0, 12);
         Engine.Run(3);
         Assert.StartsWith("STARMODE", gc.debugText.text);
-        Assert.Equal(car.topSpeed, car.CurrentSpeed);
+        Assert.Equal(car.topSpeed * 1.5f, car.CurrentSpeed);
         Assert.Equal(1, GameVariables.carsDestroyed);
         Assert.Equal(3, player.Lives);
 

@@ -153,6 +153,12 @@ namespace Holoville.HOTween
             HOTween.Play(Step);
         }
 
+        // The sequence stops where it is and plays no more.
+        public void Kill()
+        {
+            HOTween.Playing.Remove(Step);
+        }
+
         private bool Step(float dt)
         {
             if (tweens.Count > 0 && tweens[0].Step(dt))

@@ -36,6 +36,8 @@ namespace UnityEngine
         public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        /// <summary>True from a LoadLevel call until the level is built.</summary>
+        public static bool isLoadingLevel { get; internal set; }
 
         /// <summary>The level is built at the start of the next frame, after every object not kept is destroyed.</summary>
         public static void LoadLevel(string name)
