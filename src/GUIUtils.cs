@@ -9,12 +9,12 @@ public static class GUIUtils {
 
 	public static float AspectRatio {
 		get {
-			return (float)Screen.width / (float)Screen.height;
+			return (float)Screen.width / Screen.height;
 		}
 	}
 
 	public static float GetAutoResizeScale() {
-		return (float)Screen.height / (float)BaseScreenHeight;
+		return (float)Screen.height / BaseScreenHeight;
 	}
 
 	/// <summary>

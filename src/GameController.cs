@@ -196,7 +196,7 @@ public class GameController : MonoBehaviour {
 		
 		playerTransform.parent = playerGB.transform;
 		
-		return playerGB.GetComponent<PlayerCarController>();
+		return playerController;
 	}
 	
 	public void Update () {

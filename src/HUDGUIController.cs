@@ -232,12 +232,11 @@ public class HUDGUIController : MonoBehaviour {
 		if (bannerSeq != null) {
 			bannerSeq.Kill();
 		}
-		var seq = new Holoville.HOTween.Sequence();
-		bannerSeq = seq;
+		bannerSeq = new Holoville.HOTween.Sequence();
 		// Slides in from off-screen left to the centre, then out past the right edge. A new call
 		// stops the last message's slide and starts again from the left.
-		seq.Append(Holoville.HOTween.HOTween.To(this, checkpointMsgDuration/2f, new Holoville.HOTween.TweenParms().Prop("checkpointMsgX", sw/2f, false).Ease(Holoville.HOTween.EaseType.EaseOutQuint)));
-		seq.Append(Holoville.HOTween.HOTween.To(this, checkpointMsgDuration/2f, new Holoville.HOTween.TweenParms().Prop("checkpointMsgX", sw*2f, false).Ease(Holoville.HOTween.EaseType.EaseInQuint)));
-		seq.Play();
+		bannerSeq.Append(Holoville.HOTween.HOTween.To(this, checkpointMsgDuration/2f, new Holoville.HOTween.TweenParms().Prop("checkpointMsgX", sw/2f, false).Ease(Holoville.HOTween.EaseType.EaseOutQuint)));
+		bannerSeq.Append(Holoville.HOTween.HOTween.To(this, checkpointMsgDuration/2f, new Holoville.HOTween.TweenParms().Prop("checkpointMsgX", sw*2f, false).Ease(Holoville.HOTween.EaseType.EaseInQuint)));
+		bannerSeq.Play();
 	}
 }

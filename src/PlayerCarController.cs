@@ -414,10 +414,7 @@ public class PlayerCarController : MonoBehaviour
     // Checks if game should be over after a car crash
     private void CheckGameOver()
     {
-        bool gameOver = false;
-        gameOver |= lives <= 0;
-
-        if (gameOver)
+        if (lives <= 0)
         {
             gc.GameOver();
         }
@@ -435,7 +432,7 @@ public class PlayerCarController : MonoBehaviour
     public void ActivateStarMode(float duration, float speedMultiplier)
     {
         // Play SFX and FX
-        coinCollectFX.particleSystem.Play();
+        coinCollectFX.Play();
         SoundFXManager.Instance.Play("PowerupCollect");
 
         // If already activated, just reset the time
@@ -516,7 +513,7 @@ public class PlayerCarController : MonoBehaviour
     public void ActivateInvisible(float duration)
     {
         // Play SFX and FX
-        coinCollectFX.particleSystem.Play();
+        coinCollectFX.Play();
         SoundFXManager.Instance.Play("PowerupCollect");
 
         // If already activated, just reset the time
@@ -590,7 +587,7 @@ public class PlayerCarController : MonoBehaviour
     public void ActivateMagnet(float duration)
     {
         // Play SFX and FX
-        coinCollectFX.particleSystem.Play();
+        coinCollectFX.Play();
         SoundFXManager.Instance.Play("PowerupCollect");
 
         // If already activated, just reset the time

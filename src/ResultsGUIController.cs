@@ -44,7 +44,7 @@ public class ResultsGUIController : MonoBehaviour {
 		if(tallyTimer < tallyDuration) {
 			// tallyDuration of 0 skips this branch, so the final values show at once with no
 			// division by zero.
-			float tallyNormalized = (float)tallyTimer / tallyDuration;
+			float tallyNormalized = tallyTimer / tallyDuration;
 			// The cast truncates toward zero, so counted values never overshoot the final total.
 			distanceText = ((int)(tallyNormalized*playerDistance)).ToString("#,###,##0") + " m";
 			coinsText = ((int)(tallyNormalized*playerCoins)).ToString("#,##0");
