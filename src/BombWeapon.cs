@@ -43,16 +43,16 @@ public class BombWeapon : Weapon
     /// </summary>
     internal override void StartFire()
     {
-        // Create bullet and set velocity of it
-        GameObject bullet = Instantiate(bombPrefab) as GameObject;
-        bullet.transform.position = transform.position + shotPosition;
+        // Create bomb and set velocity of it
+        GameObject bomb = Instantiate(bombPrefab) as GameObject;
+        bomb.transform.position = transform.position + shotPosition;
         // The bomb keeps the car's forward speed plus shotSpeed: at car z speed 30 it launches at
         // (0, 5, 40). The offset is not rotated with the car.
-        bullet.rigidbody.velocity = new Vector3(0.0f, 0.0f, rigidbody.velocity.z) + shotSpeed;
+        bomb.rigidbody.velocity = new Vector3(0.0f, 0.0f, rigidbody.velocity.z) + shotSpeed;
         // Random throw rotation
-        bullet.rigidbody.angularVelocity = Random.insideUnitSphere * Physics.maxAngularVelocity;
+        bomb.rigidbody.angularVelocity = Random.insideUnitSphere * Physics.maxAngularVelocity;
         // Set bomb lifetime
-        bullet.GetComponent<Bomb>().bombLifeTime = bombLifeTime;
+        bomb.GetComponent<Bomb>().bombLifeTime = bombLifeTime;
     }
 
     #endregion

@@ -168,12 +168,12 @@ public class GameController : MonoBehaviour {
 			GameVariables.selectedCarName = "Red Truck Racer";
 			GameVariables.selectedCarPrefabName = "MachineGunCar";
 		}
-		GameObject playerGB = Instantiate(playerCarPrefab) as GameObject;
-		playerGB.tag = "Player";
+		GameObject playerGO = Instantiate(playerCarPrefab) as GameObject;
+		playerGO.tag = "Player";
 		
-		PlayerCarController playerController = playerGB.GetComponent<PlayerCarController>();
-		Car car = playerGB.GetComponent<Car>();
-		Weapon weapon = playerGB.GetComponent<Weapon>();
+		PlayerCarController playerController = playerGO.GetComponent<PlayerCarController>();
+		Car car = playerGO.GetComponent<Car>();
+		Weapon weapon = playerGO.GetComponent<Weapon>();
 		
 		car.jumpHeight = jumpHeight;
 		car.initSpeed = initSpeed;
@@ -185,16 +185,16 @@ public class GameController : MonoBehaviour {
 		weapon.multiplier = PlayerProfile.Instance.GetPlayerUpgradeValue(GameVariables.selectedCarPrefabName, "weaponValue");
 		weapon.cooldownDuration = PlayerProfile.Instance.GetPlayerUpgradeValue(GameVariables.selectedCarPrefabName, "weaponCooldown");
 		
-		playerGB.collider.enabled = true;
+		playerGO.collider.enabled = true;
 		
 		car.enabled = true;
 		playerController.enabled = true;
 		
-		playerGB.transform.position = Vector3.zero;
-		playerGB.transform.rotation = Quaternion.identity;
-		playerGB.transform.parent = GameObject.Find("Gameplay").transform;
+		playerGO.transform.position = Vector3.zero;
+		playerGO.transform.rotation = Quaternion.identity;
+		playerGO.transform.parent = GameObject.Find("Gameplay").transform;
 		
-		playerTransform.parent = playerGB.transform;
+		playerTransform.parent = playerGO.transform;
 		
 		return playerController;
 	}

@@ -121,9 +121,9 @@ namespace CarStates {
 		}
 
 		internal override void FixedUpdate () {
-			float dx2 = car.currLane - car.rigidbody.position.x;
+			float dx = car.currLane - car.rigidbody.position.x;
 			// Reaching or passing the target lane in the travel direction counts as arrival.
-			if (direction * dx2 <= 0f) {
+			if (direction * dx <= 0f) {
 				// Continues into the next lane only for the player while the switch input is still
 				// held and the edge has not been reached. The edge check multiplies by direction,
 				// so at the left side it compares the negated lane with LaneMax.
